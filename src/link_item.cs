@@ -404,6 +404,7 @@ namespace sb_manager {
 				Stream respStream		= responce.GetResponseStream();
 				StreamReader sr			= new StreamReader(respStream);
 				sr.ReadToEnd();
+				responce.Close();
 				
 				//get links
 				get_rule_links();
