@@ -11,8 +11,8 @@ namespace sb_manager
 	{
 		/// <summary>
 		/// Performs one GET or POST and returns the body read as code page 1251; any failure after
-		/// the request is sent comes back as the exception text, so callers can only tell failure
-		/// by searching the string.
+		/// the request is sent comes back as an empty string. Starting with no cookies, cooks gets
+		/// back those the answer sets.
 		/// </summary>
 		static public string GetUrlContent(string url, byte[] paramString, ref string cooks, bool useGet)
 		{
@@ -34,6 +34,7 @@ namespace sb_manager
 			try
 			{				
 				HttpWebResponse hwr = (HttpWebResponse)httpWReq.GetResponse();
+				if(httpWReq.CookieContainer != null) cooks = httpWReq.CookieContainer.GetCookieHeader(httpWReq.RequestUri);
 				string content;
 				using(Stream s = hwr.GetResponseStream())
 				{
@@ -44,7 +45,8 @@ namespace sb_manager
 			}
 			catch(System.Exception e)
 			{
-				return e.ToString();
+				if(e is WebException && ((WebException)e).Response != null) ((WebException)e).Response.Close();
+				return "";
 			}
 			
 		}

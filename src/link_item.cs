@@ -37,16 +37,15 @@ namespace sb_manager {
 		public link_item() {}
 
 		public bool start(string cook, string pth) {
-			// Refuses to start while already running or paused; a completed or stopped item can be
-			// restarted.
-			if(state == 2 || state == 1) return false;
+			// Refuses to start while already running or paused, and a finished item (flag 2) until
+			// restrict_start gives it back its direction; a stopped item can be restarted.
+			if(state == 2 || state == 1 || flag == 2) return false;
 			size = cur_pos = 0;
 			cur_pos_p = cur_pos;
 			path_down = pth;
 			cookie = cook;
 			cancel = false;
-			// Only flag 0 and 1 create a thread; with flag 2 and no earlier thread, prcs is null
-			// at Start.
+			// Flag 0 makes a download thread, flag 1 an upload thread.
 			switch(flag) {
 			case 0:
 				prcs = new Thread(new ThreadStart(download_file));
@@ -175,10 +174,9 @@ namespace sb_manager {
 						}					
 					}
 					
-					// Range is only requested when not flagged done, and the cast limits resume
-					// offsets to int range.
+					// Range is only requested when not flagged done.
 					if(cur_pos > 0 && flag != 2)
-						request.AddRange((int)cur_pos);
+						request.AddRange(cur_pos);
 				}
 				
 				response		= (HttpWebResponse)request.GetResponse();
@@ -245,8 +243,8 @@ namespace sb_manager {
 				string mypattern		= @"([^= ]*)=""([^""]*)""";
 				Regex r					= new Regex(mypattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Multiline);
 				// Only the 2048 characters after the first "downloadfile" are scanned for
-				// attributes; fewer remaining characters throw.
-				string v				= s.Substring(m.Index, 2048);
+				// attributes, or as many as the page has.
+				string v				= s.Substring(m.Index, Math.Min(2048, s.Length - m.Index));
 				MatchCollection matches	= Regex.Matches(v, mypattern);
 				foreach(Match match in matches) {
 					switch(match.Groups[1].ToString()) {
@@ -269,8 +267,9 @@ namespace sb_manager {
 						return;
 					}					
 				}
-				// No href in the scanned block fails without raising an event.
+				// No href in the scanned block fails.
 				set_fail();
+				if(item_event_occur != null) item_event_occur(LINK_ITEM_EVENT.Download, this, false);
 			} catch(Exception e) {
 				set_fail();
 				status = e.Message;
@@ -296,12 +295,13 @@ namespace sb_manager {
 
 		/// <summary>
 		/// The first href after "Your Download-Link:" becomes the download link and the second the
-		/// delete link; the page needs 1024 characters from that marker or Substring throws.
+		/// delete link; at most 1024 characters from that marker are scanned, and none without it.
 		/// </summary>
 		public bool get_rule_links() {
 			status = "retriving links...";
 			string s			= HTTP_MAN.GetUrlContent("http://sendboom.com/members.php?showlinks=1", null, ref cookie, true);
-			s					= s.Substring(s.IndexOf("Your Download-Link:"), 1024);
+			int index			= s.IndexOf("Your Download-Link:");
+			s					= (index >= 0) ? s.Substring(index, Math.Min(1024, s.Length - index)) : "";
 			string mypattern	= @"([^= ]*)=""([^""]*)""";
 			Regex r				= new Regex(mypattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Multiline);
 			MatchCollection matches = Regex.Matches(s, mypattern);
@@ -318,6 +318,8 @@ namespace sb_manager {
 		}
 
         public void upload_file() {
+			FileStream fileStream		= null;
+			HttpWebRequest webrequest	= null;
 			try {
 
 				//////// upload file ///////
@@ -335,7 +337,7 @@ namespace sb_manager {
 				string url2					= regex_test(s, ref nvc);
 				string contentType			= "application/octet-stream";
 				string boundary				= "----------" + DateTime.Now.Ticks.ToString("x");
-				HttpWebRequest webrequest	= (HttpWebRequest)HttpWebRequest.Create(url2);
+				webrequest					= (HttpWebRequest)HttpWebRequest.Create(url2);
 				webrequest.ContentType		= "multipart/form-data; boundary=" + boundary;
 				webrequest.Method			= "POST";
 				// Without write buffering the body streams directly, so ContentLength must be set
@@ -374,7 +376,7 @@ namespace sb_manager {
 				string postHeader		= sb.ToString();
 				byte[] postHeaderBytes	= Encoding.UTF8.GetBytes(postHeader);
 				byte[] boundaryBytes	=	Encoding.ASCII.GetBytes("\r\n--" + boundary + "\r\n");
-				FileStream fileStream	= new FileStream(f, FileMode.Open, FileAccess.Read);
+				fileStream				= new FileStream(f, FileMode.Open, FileAccess.Read);
 				// Length is header part plus file plus closing boundary; e.g. 200 + 10000 + 44
 				// bytes gives 10244.
 				long length				= postHeaderBytes.Length + fileStream.Length + boundaryBytes.Length;
@@ -386,12 +388,13 @@ namespace sb_manager {
 
 				// Buffer is capped at the file size; an empty file gives a zero-length buffer so
 				// the loop ends at once.
-				byte[] buffer			= new byte[Math.Min(4096, (int)fileStream.Length)];
+				byte[] buffer			= new byte[Math.Min(4096, fileStream.Length)];
 				int bytesRead			= 0;
 				while( (bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0 && !cancel) {
 					cur_pos += bytesRead;
 					requestStream.Write(buffer, 0, bytesRead);
 				}
+				fileStream.Close();
 				if(cancel) {
 					webrequest.Abort();
 					set_fail();
@@ -400,6 +403,7 @@ namespace sb_manager {
 				// The closing delimiter lacks the trailing "--", and the byte count in
 				// ContentLength already includes exactly these bytes.
 				requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
+				requestStream.Close();
 				WebResponse responce	= webrequest.GetResponse();
 				Stream respStream		= responce.GetResponseStream();
 				StreamReader sr			= new StreamReader(respStream);
@@ -414,6 +418,8 @@ namespace sb_manager {
 				if(item_event_occur != null) item_event_occur(LINK_ITEM_EVENT.Upload, this, true);
 
 			} catch(Exception e) {
+				if(fileStream != null)	fileStream.Close();
+				if(webrequest != null)	webrequest.Abort();
 				set_fail();
 				status = e.Message;
 				if(item_event_occur != null) item_event_occur(LINK_ITEM_EVENT.Upload, this, false);
@@ -430,7 +436,7 @@ namespace sb_manager {
 			string s			= "";
 			string g			= "";
 			Regex r				= new Regex(mypattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Multiline);
-			test				= test.Substring(m.Index, 2048);
+			test				= test.Substring(m.Index, Math.Min(2048, test.Length - m.Index));
 			MatchCollection matches = Regex.Matches(test, mypattern);
 			foreach(Match match in matches) {				
 				switch(match.Groups[1].ToString()) {

@@ -113,8 +113,9 @@ namespace sb_manager
             while (true)
             {
                 int max_downs = Convert.ToInt32(param["max_down"]);
-                int max_ups = 1;
+                int max_ups = Convert.ToInt32(param["max_ups"]);
 
+                lock (link_col)     // parse_text adds to it on the UI thread
                 if (link_col.Count > 0)
                 {
                     int num_downs, num_ups;
@@ -220,9 +221,9 @@ namespace sb_manager
                           		break;
                                 case "flag": li.flag = Convert.ToInt32(reader.Value);
                           		break; 
-                                case "size": li.size = Convert.ToInt32(reader.Value);
+                                case "size": li.size = Convert.ToInt64(reader.Value);
                           		break;
-                                case "pos": li.cur_pos = Convert.ToInt32(reader.Value);
+                                case "pos": li.cur_pos = Convert.ToInt64(reader.Value);
                           		break;
                                 case "updown": li.updown = Convert.ToBoolean(reader.Value);
                           		break;
@@ -345,7 +346,7 @@ namespace sb_manager
                 li.status = "waiting...";
                 li.lst_indx = -1;
                 li.state = 0;
-                link_col.Add(li);
+                lock (link_col) link_col.Add(li);
             }
         }
         public void parse_text(string text, bool updown)
@@ -364,7 +365,7 @@ namespace sb_manager
                 li.status = "waiting...";
                 li.lst_indx = -1;
                 li.state = 0;
-                link_col.Add(li);
+                lock (link_col) link_col.Add(li);
             }
         }
 

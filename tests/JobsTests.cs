@@ -92,6 +92,10 @@ public class JobsTests
         Assert.True(m.acc_type);
         Assert.False(m.log_in("alice", "wrong"));
         Assert.Equal("", m.cookie);
+
+        string cook = "";      // a request with no cookies hands back those the answer sets
+        HTTP_MAN.GetUrlContent("http://filehost.example/login.php", System.Text.Encoding.ASCII.GetBytes("user=bob&pass=pw"), ref cook, false);
+        Assert.Contains("yab_user=bob", cook);
     }
 
     [Fact]
@@ -102,6 +106,7 @@ public class JobsTests
         link_item up = upload(m, "round.bin", data);
         Assert.Equal("COMPLETED", up.status);
         Assert.Contains("id=", up.del_link);
+        File.WriteAllBytes(Path.Combine(dir, "round.bin"), data);     // the upload has let go of the file
         string link = up.down_link;
 
         Assert.Equal("COMPLETED", run(m, queue(m, link, false)).status);
@@ -152,6 +157,8 @@ public class JobsTests
     {
         manager m = new_manager(true);
         Assert.Equal("FAIL! File NOT Found", run(m, queue(m, "http://filehost.example/download.php?id=999", false)).status);
+        string cook = m.cookie;     // an error answer is no page
+        Assert.Equal("", HTTP_MAN.GetUrlContent("http://filehost.example/missing.php", null, ref cook, true));
         link_item li = run(new_manager(false), queue(m, "http://filehost.example/download.php?id=1", false));
         Assert.Equal("FAIL(Login)", li.status);
         Assert.Equal(2, li.flag);       // on to the finished list
@@ -178,6 +185,8 @@ public class JobsTests
         try { wait_done(li); }
         finally { m.stop_threads(); }
         Assert.Equal("COMPLETED", li.status);
+        Assert.False(li.start(m.cookie, down));     // finished: only restrict_start gives it back its direction
+        Assert.Equal(4, li.state);
     }
 
     [Fact]
@@ -186,7 +195,7 @@ public class JobsTests
         manager m = new_manager(false);
         link_item d = queue(m, "http://filehost.example/download.php?id=7", false);
         link_item u = queue(m, "/tmp/some & file.bin", true);
-        u.status = "COMPLETED"; u.flag = 2; u.state = 4; u.size = 300; u.cur_pos = 300;
+        u.status = "COMPLETED"; u.flag = 2; u.state = 4; u.size = 3L << 30; u.cur_pos = 3L << 30;
         u.down_link = "http://filehost.example/download.php?id=7"; u.del_link = "http://filehost.example/delete.php?id=7";
         m.param["max_down"] = "3";
         m.param["usr"] = "alice";
@@ -200,7 +209,7 @@ public class JobsTests
         Assert.Equal(d.url, n.link_col[0].url);
         Assert.Equal("waiting...", n.link_col[0].status);
         link_item v = n.link_col[1];
-        Assert.Equal(new object[] { u.url, u.status, 2, 4, 300L, 300L, true, u.down_link, u.del_link },
+        Assert.Equal(new object[] { u.url, u.status, 2, 4, 3L << 30, 3L << 30, true, u.down_link, u.del_link },
             new object[] { v.url, v.status, v.flag, v.state, v.size, v.cur_pos, v.updown, v.down_link, v.del_link });
     }
 

@@ -69,10 +69,9 @@ namespace filehost
             try { ctx.Response.Close(); } catch (Exception) { }
         }
 
-        // Pages are padded, as the site's are long: the client reads fixed-size blocks after its markers.
         static void Page(HttpListenerResponse rsp, string body)
         {
-            byte[] b = Encoding.UTF8.GetBytes("<html><body>" + body + "</body></html>" + new string(' ', 2048));
+            byte[] b = Encoding.UTF8.GetBytes("<html><body>" + body + "</body></html>");
             rsp.ContentType = "text/html";
             rsp.ContentLength64 = b.Length;
             rsp.OutputStream.Write(b, 0, b.Length);
