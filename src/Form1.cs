@@ -88,7 +88,7 @@ namespace sb_manager
 
         private void startButton_Click(object sender, EventArgs e)
         {
-            foreach (link_item li in selected_items()) li.restrict_start();
+            foreach (link_item li in selected_items()) li.restart();
             show_list(list_flag);
         }
 

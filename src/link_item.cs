@@ -20,10 +20,10 @@ namespace sb_manager {
 		public string			url;
 		public string			status;
 		public int				flag = 0;			//0 - download, 1 - upload, 2 - rest
-		public long				cur_pos = 0;		//size_cur_moving
-		public long				cur_pos_p = 0;		//size_cur_moving_work
+		public long				cur_pos = 0;		//bytes moved so far
+		public long				last_pos = 0;		//cur_pos at the last refresh, for the speed
 		public long				size = 0;
-		public int				state = 0;			//0 - in wait, 1 - start moving, 2 - pause moving, 3 - stopped moving, 4 - complited moving
+		public int				state = 0;			//0 - in wait, 1 - start moving, 2 - pause moving, 3 - stopped moving, 4 - completed moving
 		public int				lst_indx = 0;
 		public bool				ret_state = false;
 		public bool				updown = false;
@@ -32,32 +32,32 @@ namespace sb_manager {
 		public string			down_link = "";
 		public string			del_link = "";
 		private bool			cancel = false;
-		private Thread			prcs;
+		private Thread			worker;
 
 		public link_item() {}
 
 		public bool start(string cook, string pth) {
 			// Refuses to start while already running or paused, and a finished item (flag 2) until
-			// restrict_start gives it back its direction; a stopped item can be restarted.
+			// restart gives it back its direction; a stopped item can be restarted.
 			if(state == 2 || state == 1 || flag == 2) return false;
 			size = cur_pos = 0;
-			cur_pos_p = cur_pos;
+			last_pos = cur_pos;
 			path_down = pth;
 			cookie = cook;
 			cancel = false;
 			// Flag 0 makes a download thread, flag 1 an upload thread.
 			switch(flag) {
 			case 0:
-				prcs = new Thread(new ThreadStart(download_file));
+				worker = new Thread(new ThreadStart(download_file));
 				break;
 			case 1:
-				prcs = new Thread(new ThreadStart(upload_file));
+				worker = new Thread(new ThreadStart(upload_file));
 				break;
 			}
 			state = 1;
 			if(item_event_occur != null)
 				item_event_occur(LINK_ITEM_EVENT.Start, this, true);
-			prcs.Start();
+			worker.Start();
 			return true;
 		}
 
@@ -65,7 +65,7 @@ namespace sb_manager {
 		/// Resets an item that is not running back to waiting, restoring the direction from updown
 		/// since finishing sets flag to 2.
 		/// </summary>
-		public bool restrict_start() {
+		public bool restart() {
 			if(state != 1) {
 				status	= "waiting...";
 				state	= 0;
@@ -83,18 +83,18 @@ namespace sb_manager {
 		/// </summary>
 		public bool stop(int p) {
 			status = "stopping...";
-			if(prcs != null) {
+			if(worker != null) {
 				cancel = true;
 				int i = 0;
-				while(prcs.ThreadState != ThreadState.Stopped) {
+				while(worker.ThreadState != ThreadState.Stopped) {
 					if(i++ > 3000) break;
 					Thread.Sleep(10);
 				}
-				prcs.Abort();
+				worker.Abort();
 			}
 			// Join waits for the abort to finish so state and cancel are reset only after the
 			// worker is gone.
-			if(prcs != null) prcs.Join();
+			if(worker != null) worker.Join();
 			status	= "STOPPED";
 			state	= 3;
 			cancel	= false;
@@ -107,7 +107,7 @@ namespace sb_manager {
 			return false;
 		}
 
-		public void set_curpp(long z) {cur_pos_p = z;}
+		public void set_last_pos(long z) {last_pos = z;}
 
 		public bool delete_file() {
 			status = "deliting from server...";
@@ -258,7 +258,7 @@ namespace sb_manager {
 							// A cancelled download returns without marking completion, leaving
 							// state to stop().
 							if(cancel) return;
-							set_complited();
+							set_completed();
 							if(item_event_occur != null) item_event_occur(LINK_ITEM_EVENT.Download, this, true);
 						} else {
 							set_fail();
@@ -277,7 +277,7 @@ namespace sb_manager {
 			}
 		}
 
-		private void set_complited() {
+		private void set_completed() {
 			status	= "COMPLETED";
 			flag	= 2;
 			state	= 4;
@@ -305,10 +305,10 @@ namespace sb_manager {
 			string mypattern	= @"([^= ]*)=""([^""]*)""";
 			Regex r				= new Regex(mypattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Multiline);
 			MatchCollection matches = Regex.Matches(s, mypattern);
-			int li				= 0;
+			int href_num		= 0;
 			foreach(Match match in matches) {
 				if(match.Groups[1].ToString() == "href") {
-					switch(li++) {
+					switch(href_num++) {
 					case 0: down_link = match.Groups[2].ToString(); break;
 					case 1: del_link = match.Groups[2].ToString();	break;
 					}					
@@ -334,10 +334,10 @@ namespace sb_manager {
 				string f					= url;
 				NameValueCollection nvc		= new NameValueCollection();
 				string s = HTTP_MAN.GetUrlContent("http://sendboom.com/index.php", null, ref cookie, true);
-				string url2					= regex_test(s, ref nvc);
+				string upload_url			= parse_upload_form(s, ref nvc);
 				string contentType			= "application/octet-stream";
 				string boundary				= "----------" + DateTime.Now.Ticks.ToString("x");
-				webrequest					= (HttpWebRequest)HttpWebRequest.Create(url2);
+				webrequest					= (HttpWebRequest)HttpWebRequest.Create(upload_url);
 				webrequest.ContentType		= "multipart/form-data; boundary=" + boundary;
 				webrequest.Method			= "POST";
 				// Without write buffering the body streams directly, so ContentLength must be set
@@ -404,16 +404,16 @@ namespace sb_manager {
 				// ContentLength already includes exactly these bytes.
 				requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
 				requestStream.Close();
-				WebResponse responce	= webrequest.GetResponse();
-				Stream respStream		= responce.GetResponseStream();
+				WebResponse response	= webrequest.GetResponse();
+				Stream respStream		= response.GetResponseStream();
 				StreamReader sr			= new StreamReader(respStream);
 				sr.ReadToEnd();
-				responce.Close();
+				response.Close();
 				
 				//get links
 				get_rule_links();
 
-				set_complited();
+				set_completed();
 
 				if(item_event_occur != null) item_event_occur(LINK_ITEM_EVENT.Upload, this, true);
 
@@ -430,29 +430,29 @@ namespace sb_manager {
 		/// Collects the upload form's action and pairs each value with the most recent name before
 		/// it; values seen before any name are stored under an empty key.
 		/// </summary>
-		public string regex_test(string test, ref NameValueCollection nvc) {
+		public string parse_upload_form(string test, ref NameValueCollection nvc) {
 			Match m				= Regex.Match(test, @"uploadform");
 			string mypattern	= @"([^= ]*)=""([^""]*)""";
-			string s			= "";
-			string g			= "";
+			string name			= "";
+			string action		= "";
 			Regex r				= new Regex(mypattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Multiline);
 			test				= test.Substring(m.Index, Math.Min(2048, test.Length - m.Index));
 			MatchCollection matches = Regex.Matches(test, mypattern);
 			foreach(Match match in matches) {				
 				switch(match.Groups[1].ToString()) {
 				case "action":
-					g = match.Groups[2].ToString();
+					action = match.Groups[2].ToString();
 					break;
 				case "name":
-					s = match.Groups[2].ToString();
+					name = match.Groups[2].ToString();
 					break;
 				case "value":
-					nvc[s] = match.Groups[2].ToString();
+					nvc[name] = match.Groups[2].ToString();
 					break;
 				}
 				
 			}
-			return g;
+			return action;
 		}
 	}
 

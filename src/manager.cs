@@ -21,7 +21,7 @@ namespace sb_manager
         public List<link_item> link_col = new List<link_item>();
         public string cookie = "";
         Thread up_thr;
-        public bool acc_type;
+        public bool premium;
 
         void ins_row_val(int row, int col, object val)
         {
@@ -52,9 +52,9 @@ namespace sb_manager
                 listv[5, i].Style = listv[4, i].Style;
                 
                 // Estimate speed
-                long speed = li.cur_pos - li.cur_pos_p;
+                long speed = li.cur_pos - li.last_pos;
 
-                long tsecs = li.size - li.cur_pos;
+                long bytes_left = li.size - li.cur_pos;
                 long est; // seconds to finish
                 long mins, sec;
                 if (speed == 0)
@@ -63,12 +63,12 @@ namespace sb_manager
                 }
                 else
                 {
-                    est = tsecs / speed;
+                    est = bytes_left / speed;
                     mins = est / 60;
                     sec = est % 60;
                 }
                 listv[3, i].Value = (speed / 1024) + " KB\\s [" + String.Format("{0:00}:{1:00}", mins, sec) + " remain]";
-                li.set_curpp(li.cur_pos);
+                li.set_last_pos(li.cur_pos);
                 
             }
         }
@@ -449,13 +449,13 @@ namespace sb_manager
 
                     if (cnt.IndexOf("max 300.00 MB") > 0)
                     {
-                        acc_type = false;
+                        premium = false;
                         fform.label1.Text = "USING Free Account...";
                         fform.Refresh();
                     }
                     else
                     {
-                        acc_type = true;
+                        premium = true;
                         fform.label1.Text = "Using Premium/Days Account...";
                         fform.Refresh();
                     }

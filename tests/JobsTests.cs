@@ -86,10 +86,10 @@ public class JobsTests
     {
         manager m = new_manager(false);
         Assert.True(m.log_in("alice", "secret"));
-        Assert.False(m.acc_type);
+        Assert.False(m.premium);
         Assert.Contains("yab_logined=1", m.cookie);
         Assert.True(m.log_in("bob", "pw"));
-        Assert.True(m.acc_type);
+        Assert.True(m.premium);
         Assert.False(m.log_in("alice", "wrong"));
         Assert.Equal("", m.cookie);
 
@@ -172,12 +172,12 @@ public class JobsTests
         File.WriteAllBytes(f, bytes(8 << 20, 5));
         link_item li = queue(m, f, true);
         Assert.True(li.start(m.cookie, down));
-        Assert.False(li.restrict_start());      // not while running
+        Assert.False(li.restart());      // not while running
         Assert.True(li.stop());
         Assert.Equal("STOPPED", li.status);
         Assert.Equal(3, li.state);
 
-        Assert.True(li.restrict_start());
+        Assert.True(li.restart());
         Assert.Equal("waiting...", li.status);
         Assert.Equal(0, li.state);
         Assert.Equal(1, li.flag);
@@ -185,7 +185,7 @@ public class JobsTests
         try { wait_done(li); }
         finally { m.stop_threads(); }
         Assert.Equal("COMPLETED", li.status);
-        Assert.False(li.start(m.cookie, down));     // finished: only restrict_start gives it back its direction
+        Assert.False(li.start(m.cookie, down));     // finished: only restart gives it back its direction
         Assert.Equal(4, li.state);
     }
 
@@ -229,7 +229,7 @@ public class JobsTests
 
         link_item li = m.link_col[1];
         li.status = "downloading...";
-        li.size = 10240; li.cur_pos = 5120; li.cur_pos_p = 0;
+        li.size = 10240; li.cur_pos = 5120; li.last_pos = 0;
         m.refresh_link_col_print(0);
         Assert.Equal("downloading...", grid[1, 1].Value);
         Assert.Equal("50 %", grid[2, 1].Value);
