@@ -143,8 +143,6 @@ namespace sb_manager {
 			HttpWebRequest		request			= (HttpWebRequest)HttpWebRequest.Create(url);
 			request.Headers.Add(HttpRequestHeader.Cookie, cookie);		
 			HttpWebResponse  response			= (HttpWebResponse)request.GetResponse();
-			StreamReader     inStream			= new StreamReader(response.GetResponseStream());
-			inStream.Close();
 			response.Close();
 			request.Abort();
 			return response.ContentLength;
@@ -190,13 +188,11 @@ namespace sb_manager {
 				}
 				Stream		rs				= response.GetResponseStream();
 				int			bytesRead		= 0;
-				int			total			= 0;
 				byte[]		buffer			= new byte[4096];
 			
 				do {
 					bytesRead	= rs.Read(buffer, 0, buffer.Length);
 					lfs.Write(buffer, 0, bytesRead);
-					total		+= bytesRead;
 					cur_pos		+= bytesRead;
 				} while(bytesRead > 0 && !cancel);
 				if(cancel) {
@@ -241,7 +237,6 @@ namespace sb_manager {
 				}
 				Match m					= Regex.Match(s, @"downloadfile");
 				string mypattern		= @"([^= ]*)=""([^""]*)""";
-				Regex r					= new Regex(mypattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Multiline);
 				// Only the 2048 characters after the first "downloadfile" are scanned for
 				// attributes, or as many as the page has.
 				string v				= s.Substring(m.Index, Math.Min(2048, s.Length - m.Index));
@@ -303,7 +298,6 @@ namespace sb_manager {
 			int index			= s.IndexOf("Your Download-Link:");
 			s					= (index >= 0) ? s.Substring(index, Math.Min(1024, s.Length - index)) : "";
 			string mypattern	= @"([^= ]*)=""([^""]*)""";
-			Regex r				= new Regex(mypattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Multiline);
 			MatchCollection matches = Regex.Matches(s, mypattern);
 			int href_num		= 0;
 			foreach(Match match in matches) {
@@ -331,7 +325,6 @@ namespace sb_manager {
 					return;
 				}
 				status						= "uploading...";
-				string f					= url;
 				NameValueCollection nvc		= new NameValueCollection();
 				string s = HTTP_MAN.GetUrlContent("http://sendboom.com/index.php", null, ref cookie, true);
 				string upload_url			= parse_upload_form(s, ref nvc);
@@ -365,7 +358,7 @@ namespace sb_manager {
 				sb.Append("Content-Disposition: form-data; name=\"");
 				sb.Append("uploadfile_0");
 				sb.Append("\"; filename=\"");
-				sb.Append(Path.GetFileName(f));
+				sb.Append(Path.GetFileName(url));
 				sb.Append("\"");
 				sb.Append("\r\n");
 				sb.Append("Content-Type: ");
@@ -376,7 +369,7 @@ namespace sb_manager {
 				string postHeader		= sb.ToString();
 				byte[] postHeaderBytes	= Encoding.UTF8.GetBytes(postHeader);
 				byte[] boundaryBytes	=	Encoding.ASCII.GetBytes("\r\n--" + boundary + "\r\n");
-				fileStream				= new FileStream(f, FileMode.Open, FileAccess.Read);
+				fileStream				= new FileStream(url, FileMode.Open, FileAccess.Read);
 				// Length is header part plus file plus closing boundary; e.g. 200 + 10000 + 44
 				// bytes gives 10244.
 				long length				= postHeaderBytes.Length + fileStream.Length + boundaryBytes.Length;
@@ -435,7 +428,6 @@ namespace sb_manager {
 			string mypattern	= @"([^= ]*)=""([^""]*)""";
 			string name			= "";
 			string action		= "";
-			Regex r				= new Regex(mypattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Multiline);
 			test				= test.Substring(m.Index, Math.Min(2048, test.Length - m.Index));
 			MatchCollection matches = Regex.Matches(test, mypattern);
 			foreach(Match match in matches) {				

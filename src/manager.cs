@@ -15,8 +15,7 @@ namespace sb_manager
 {
     public class manager
     {
-        public 
-            NameValueCollection param = new NameValueCollection();
+        public NameValueCollection param = new NameValueCollection();
         DataGridView listv;
         public List<link_item> link_col = new List<link_item>();
         public string cookie = "";
@@ -94,7 +93,6 @@ namespace sb_manager
                     {
                         li.lst_indx = -1;
                     }
-                    link_col[i] = li;
                 }
         }
 
@@ -340,7 +338,7 @@ namespace sb_manager
             {
                 li = new link_item();
                 li.item_event_occur += new link_item.item_event(li_item_event_occur);
-                li.flag = Convert.ToUInt16(updown);
+                li.flag = Convert.ToInt32(updown);
                 li.updown = updown;
                 li.url = url;
                 li.status = "waiting...";
@@ -358,7 +356,7 @@ namespace sb_manager
             {
                 li = new link_item();
                 li.item_event_occur += new link_item.item_event(li_item_event_occur);
-                li.flag = Convert.ToUInt16(updown);
+                li.flag = Convert.ToInt32(updown);
                 li.updown = updown;
                 li.url = match.Groups[0].ToString();
                 li.url = li.url.Substring(0, li.url.Length - 1);
