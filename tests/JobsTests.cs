@@ -10,7 +10,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The jobs of shared/JOBS.md through manager and link_item, as Form1 joins them, against the
+// What the program does, through manager and link_item as Form1 joins them, against the
 // file-host stand-in of stubs/ reached as the HTTP proxy.
 public class JobsTests
 {
