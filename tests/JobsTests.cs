@@ -165,7 +165,7 @@ public class JobsTests
     }
 
     [Fact]
-    public void Stop_EndsATransfer_AndRestrictStartQueuesItAgainInItsOwnDirection()
+    public void Stop_EndsATransfer_AndRestartQueuesItAgainInItsOwnDirection()
     {
         manager m = new_manager(true);
         string f = Path.Combine(dir, "big.bin");
